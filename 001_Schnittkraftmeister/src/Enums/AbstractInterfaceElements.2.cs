@@ -4,7 +4,7 @@ namespace Schnittkraftmeister.Enums
     /// Base type for the per-screen element sets. It lets IScreenController constrain its type
     /// parameter so that each controller only accepts elements of its own screen.
     /// </summary>
-    public abstract class AbstractInterfaceElements
+    public abstract partial class AbstractInterfaceElements
     {
     }
 }

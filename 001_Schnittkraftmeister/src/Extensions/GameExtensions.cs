@@ -19,7 +19,7 @@ namespace Schnittkraftmeister.Extensions
         {
             // The current level index must be set whenever the game is initialized, or the cast
             // throws.
-            return game == null || game.State == GameStates.Uninitialized ? null : game.Data.Levels[(int)game.CurrentLevelIndex];
+            return game == null || game.State == GameStates.NotStarted ? null : game.Data.Levels[(int)game.CurrentLevelIndex];
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace Schnittkraftmeister.Extensions
         /// <returns>The current example instance or null of there is no current example.</returns>
         public static Example GetCurrentExample(this Game game)
         {
-            return game == null || game.State == GameStates.Uninitialized || game.CurrentExampleIndex == null ? null : game.GetCurrentLevel().Examples[(int)game.CurrentExampleIndex];
+            return game == null || game.State == GameStates.NotStarted || game.CurrentExampleIndex == null ? null : game.GetCurrentLevel().Examples[(int)game.CurrentExampleIndex];
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Schnittkraftmeister.Extensions
         /// <returns>If &lt;paramref name="game"/&gt; is initialized, an array with the indices of the correct and incorrect options in &lt;paramref name="game"/&gt;, null otherwise.</returns>
         public static int[] GetCorrectIncorrectOptionIndices(this Game game)
         {
-            if (game == null || game.State == GameStates.Uninitialized)
+            if (game == null || game.State == GameStates.NotStarted)
             {
                 return null;
             }
@@ -58,7 +58,7 @@ namespace Schnittkraftmeister.Extensions
         /// <returns>The sum of all points the user gathered in &lt;paramref name="game"/&gt; for the currently running level.</returns>
         public static float GetCurrentLevelPoints(this Game game)
         {
-            if (game == null || game.State == GameStates.Uninitialized || game.CurrentLevelIndex == null)
+            if (game == null || game.State == GameStates.NotStarted || game.CurrentLevelIndex == null)
             {
                 return 0.0f;
             }
@@ -82,7 +82,7 @@ namespace Schnittkraftmeister.Extensions
         /// <returns>The sum of all points the user gathered in &lt;paramref name="game"/&gt; for the previous levels except the currently running.</returns>
         public static float GetPreviousLevelsPoints(this Game game)
         {
-            if (game == null || game.State == GameStates.Uninitialized || game.CurrentLevelIndex == null)
+            if (game == null || game.State == GameStates.NotStarted || game.CurrentLevelIndex == null)
             {
                 return 0.0f;
             }

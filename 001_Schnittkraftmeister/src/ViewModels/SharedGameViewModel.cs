@@ -239,7 +239,7 @@ namespace Schnittkraftmeister.ViewModels
         /// Positions 0 to 2 match the option indices, so an option index picks its feedback element
         /// directly.
         /// </summary>
-        private readonly GameInterfaceElements[] OptionSelectionFeedbacks = new[]
+        private readonly GameInterfaceElements[] OptionSelectionFeedbacks = new GameInterfaceElements[]
         {
             GameInterfaceElements.FirstOptionSelectionFeedback,
             GameInterfaceElements.SecondOptionSelectionFeedback,

@@ -397,7 +397,7 @@ namespace Schnittkraftmeister.ViewModels
                     // the player has two results of 500 at positions 2 and 4, index stays 2.
                     // PersonalBest is set through its property, so a change notification can fire
                     // on each improvement inside this loop.
-                    if (gameResult.Player == player && (!PersonalBest.HasValue || gameResult.Points > PersonalBest))
+                    if (gameResult.Player.Identifier == player.Identifier && (!PersonalBest.HasValue || gameResult.Points > PersonalBest))
                     {
                         PersonalBest = gameResult.Points;
                         index = i;
@@ -428,7 +428,7 @@ namespace Schnittkraftmeister.ViewModels
                 }
 
                 // Mark achievements for the current player.
-                foreach (var gameResult in gameResults.Where(gr => gr.Player == player))
+                foreach (var gameResult in gameResults.Where(gr => gr.Player.Identifier == player.Identifier))
                 {
                     // gameResult.LevelCompletedStates.Count should be equal gameData.Levels.Count but we want the
                     // code to work with different versions of the game data. Therefore only indices present in both lists are processed.
