@@ -187,7 +187,7 @@ namespace Schnittkraftmeister.Android.Activities
                 {
                     this.OptionsScrollView.SmoothScrollTo((0) * this.OptionsScrollView.PageWidth, 0);
                 }
-                else if(Skm.Instance.GameViewModel.GameState == GameStates.Active)
+                else if(Skm.Instance.GameViewModel.GameState == GameStates.AwaitingInput)
                 {
                     try
                     {
@@ -208,7 +208,7 @@ namespace Schnittkraftmeister.Android.Activities
                 {
                     this.OptionsScrollView.SmoothScrollTo((1) * this.OptionsScrollView.PageWidth, 0);
                 }
-                else if(Skm.Instance.GameViewModel.GameState == GameStates.Active)
+                else if(Skm.Instance.GameViewModel.GameState == GameStates.AwaitingInput)
                 {
                     try
                     {
@@ -229,7 +229,7 @@ namespace Schnittkraftmeister.Android.Activities
                 {
                     this.OptionsScrollView.SmoothScrollTo((2) * this.OptionsScrollView.PageWidth, 0);
                 }
-                else if(Skm.Instance.GameViewModel.GameState == GameStates.Active)
+                else if(Skm.Instance.GameViewModel.GameState == GameStates.AwaitingInput)
                 {
                     try
                     {
@@ -482,9 +482,9 @@ namespace Schnittkraftmeister.Android.Activities
             }
             if ((e.PropertyName == null) || (e.PropertyName == string.Empty) || (e.PropertyName == (nameof(Skm.Instance.GameViewModel.TypeValue))))
             {
-                this.TensionForcesExampleTypeTextView.Visibility = Skm.Instance.GameViewModel.TypeValue == ExampleTypes.Tension ? ViewStates.Visible : ViewStates.Gone;
-                this.ShearForcesExampleTypeTextView.Visibility = Skm.Instance.GameViewModel.TypeValue == ExampleTypes.Shear ? ViewStates.Visible : ViewStates.Gone;
-                this.BendingMomentsExampleTypeTextView.Visibility = Skm.Instance.GameViewModel.TypeValue == ExampleTypes.Bending ? ViewStates.Visible : ViewStates.Gone;
+                this.TensionForcesExampleTypeTextView.Visibility = Skm.Instance.GameViewModel.TypeValue == ExampleTypes.TensionForces ? ViewStates.Visible : ViewStates.Gone;
+                this.ShearForcesExampleTypeTextView.Visibility = Skm.Instance.GameViewModel.TypeValue == ExampleTypes.ShearForces ? ViewStates.Visible : ViewStates.Gone;
+                this.BendingMomentsExampleTypeTextView.Visibility = Skm.Instance.GameViewModel.TypeValue == ExampleTypes.BendingMoments ? ViewStates.Visible : ViewStates.Gone;
             }
             if ((e.PropertyName == null) || (e.PropertyName == string.Empty) || (e.PropertyName == (nameof(Skm.Instance.GameViewModel.TimeIndicatorValue))))
             {
@@ -552,11 +552,11 @@ namespace Schnittkraftmeister.Android.Activities
                 else
                 {
                     var correctOptionIndex = Skm.Instance.GameViewModel.CorrectOptionIndex.Value;
-                    this.FeedbackImages[correctOptionIndex].SetImageResource(Resource.Drawable.Tick_Gold);
+                    this.FeedbackImages[correctOptionIndex].SetImageResource(Resource.Drawable.game_img_correct_answer);
                     // The two options other than the correct one get shadows; adding 1 and 2
                     // modulo 3 picks them for any index from 0 to 2.
-                    this.FeedbackImages[(correctOptionIndex + 1) % 3].SetImageResource(Resource.Drawable.Shadow);
-                    this.FeedbackImages[(correctOptionIndex + 2) % 3].SetImageResource(Resource.Drawable.Shadow);
+                    this.FeedbackImages[(correctOptionIndex + 1) % 3].SetImageResource(Resource.Drawable.game_img_wrong_answer);
+                    this.FeedbackImages[(correctOptionIndex + 2) % 3].SetImageResource(Resource.Drawable.game_img_wrong_answer);
                 }
             }
             if ((e.PropertyName == null) || (e.PropertyName == string.Empty) || (e.PropertyName == (nameof(Skm.Instance.GameViewModel.CorrectionImageUris))))
@@ -632,7 +632,7 @@ namespace Schnittkraftmeister.Android.Activities
             {
                 // The resource string is a format string that takes the achievement degree as
                 // argument 0.
-                this.LevelCompletedAchievementTitleTextView.Text = string.Format(this.Resources.GetString(Resource.String.LevelCompletedAchievementTitle), Skm.Instance.GameViewModel.LevelCompletedAchievementDegree);
+                this.LevelCompletedAchievementTitleTextView.Text = string.Format(this.Resources.GetString(Resource.String.level_achievement_title_format), Skm.Instance.GameViewModel.LevelCompletedAchievementDegree);
             }
             if ((e.PropertyName == null) || (e.PropertyName == string.Empty) || (e.PropertyName == (nameof(Skm.Instance.GameViewModel.LevelCompletedAchievementDescription))))
             {
@@ -670,7 +670,7 @@ namespace Schnittkraftmeister.Android.Activities
             // One animator drives every requested element, so they all share the same duration,
             // easing and completion task.
             var tcs = new TaskCompletionSource<bool>();
-            var animator = animationType == AnimationTypes.FadeOut ? global::Android.Animation.ValueAnimator.OfFloat(1, 0) : global::Android.Animation.ValueAnimator.OfFloat(0, 1);
+            var animator = animationType == AnimationTypes.Hide ? global::Android.Animation.ValueAnimator.OfFloat(1, 0) : global::Android.Animation.ValueAnimator.OfFloat(0, 1);
             animator.SetInterpolator(new AccelerateDecelerateInterpolator());
             animator.SetDuration((long)animationDuration.TotalMilliseconds);
             foreach(var interfaceElement in interfaceElements)
@@ -685,7 +685,7 @@ namespace Schnittkraftmeister.Android.Activities
                     {
                         parent.Visibility = ViewStates.Visible;
                         animator.Update += (s, e) => parent.Alpha = (float)e.Animation.AnimatedValue;
-                        if (animationType == AnimationTypes.FadeOut)
+                        if (animationType == AnimationTypes.Hide)
                         {
                             // A faded-out element is set to Gone only when the animation ends, so
                             // it stays visible while it fades, then stops taking touches and
@@ -712,7 +712,7 @@ namespace Schnittkraftmeister.Android.Activities
                     {
                         view.Visibility = ViewStates.Visible;
                         animator.Update += (s, e) => view.Alpha = (float)e.Animation.AnimatedValue;
-                        if (animationType == AnimationTypes.FadeOut)
+                        if (animationType == AnimationTypes.Hide)
                         {
                             animator.AnimationEnd += (s, e) => view.Visibility = ViewStates.Gone;
                         }
@@ -733,7 +733,7 @@ namespace Schnittkraftmeister.Android.Activities
                         var secondOptionSpaceLayout = this.FindViewById<View>(Resource.Id.SecondOptionSpaceLayout);
                         var displaySize = new Point();
                         this.WindowManager.DefaultDisplay.GetSize(displaySize);
-                        if (animationType != AnimationTypes.FadeOut)
+                        if (animationType != AnimationTypes.Hide)
                         {
                             // For fade-in the first spacer is widened by two display widths so the
                             // options can start two screens to the right of their resting place

@@ -21,7 +21,7 @@ namespace Schnittkraftmeister.Android.Activities
 		protected override void OnCreate(Bundle bundle) // ACTIVITY LIFECYCLE, NATIVE VIEW SETUP
         {
 			base.OnCreate (bundle);
-			SetContentView (Resource.Layout.HelpScreenLayout);
+			SetContentView (Resource.Layout.Help);
 			Views.Clear ();
 			Views [HelpInterfaceElements.ScreenHeading] = FindViewById<ImageView> (Resource.Id.helpScreenHeadingImageView);
 			Views [HelpInterfaceElements.ContentButtons] = FindViewById<LinearLayout> (Resource.Id.helpScreenContentButtonsLinearLayout);
@@ -109,7 +109,7 @@ namespace Schnittkraftmeister.Android.Activities
         {
 			base.OnResume ();
 			var visible = Skm.Instance.HelpViewModel.VisibleInterfaceElements;
-            var element = HelpInterfaceElements.ScreenHeading;
+            HelpInterfaceElements element = HelpInterfaceElements.ScreenHeading;
             var layout = (View)Views [element].Parent;
 			var isVisible = visible.Contains (element);
             layout.Alpha = isVisible ? 1 : 0;
@@ -220,9 +220,9 @@ namespace Schnittkraftmeister.Android.Activities
 			contentLayout.RemoveAllViews ();
 			var inflator = (LayoutInflater)ApplicationContext.GetSystemService (Context.LayoutInflaterService);
 			switch (content) {
-			case HelpContentTypes.Rules: inflator.Inflate (Resource.Layout.HelpContentLayoutRules, contentLayout); break;
-			case HelpContentTypes.InternalForces: inflator.Inflate (Resource.Layout.HelpContentLayoutInternalForces, contentLayout); break;
-			case HelpContentTypes.ExternalForces: inflator.Inflate (Resource.Layout.HelpContentLayoutExternalForces, contentLayout); break;
+			case HelpContentTypes.Rules: inflator.Inflate (Resource.Layout.HelpRules, contentLayout); break;
+			case HelpContentTypes.InternalForces: inflator.Inflate (Resource.Layout.HelpIntForces, contentLayout); break;
+			case HelpContentTypes.ExternalForces: inflator.Inflate (Resource.Layout.HelpExtForces, contentLayout); break;
 			}
 			// The scroll is restored after inflation, since before that the content is not yet
 			// there to scroll through.
@@ -235,7 +235,7 @@ namespace Schnittkraftmeister.Android.Activities
 			var tcs = new TaskCompletionSource<bool>();
 			// One animator drives every requested element at once, so all of them share one
 			// duration and curve, and the returned task finishes when the last frame is drawn.
-			var animation = animationType == AnimationTypes.FadeOut ? ValueAnimator.OfFloat(1, 0) : ValueAnimator.OfFloat(0, 1);
+			var animation = animationType == AnimationTypes.Hide ? ValueAnimator.OfFloat(1, 0) : ValueAnimator.OfFloat(0, 1);
 			animation.SetInterpolator(new global::Android.Views.Animations.AccelerateDecelerateInterpolator());
 			animation.SetDuration((long)animationDuration.TotalMilliseconds);
 			foreach (var interfaceElement in interfaceElements)

@@ -408,7 +408,7 @@ namespace Schnittkraftmeister.Android.Activities
             int rank = 1;
             foreach (GameResult gameResult in Skm.Instance.ScoresViewModel.Leaderboard)
             {
-                inflater.Inflate(Resource.Layout.LeaderboardItem, LeaderboardLayout, true);
+                inflater.Inflate(Resource.Layout.ScoresLeaderboardRow, LeaderboardLayout, true);
                 // Inflating with attachToRoot true returns the parent, not the new row, so the row
                 // is taken as the last child.
                 LinearLayout row = (LinearLayout)LeaderboardLayout.GetChildAt(LeaderboardLayout.ChildCount - 1);
@@ -439,7 +439,7 @@ namespace Schnittkraftmeister.Android.Activities
 
             foreach (KeyValuePair<Achievement, SharedScoresViewModel.AchievementViewModel> kvp in Skm.Instance.ScoresViewModel.Achievements)
             {
-                inflater.Inflate(Resource.Layout.AchievementItem, AchievementsLayout, true);
+                inflater.Inflate(Resource.Layout.ScoresAchievementRow, AchievementsLayout, true);
                 View row = AchievementsLayout.GetChildAt(AchievementsLayout.ChildCount - 1);
 
                 ImageView imageView = row.FindViewById<ImageView>(Resource.Id.Thumbnail);
@@ -451,7 +451,7 @@ namespace Schnittkraftmeister.Android.Activities
 
                 // The resource language code picks which localized degree and description strings
                 // to show.
-                string language = Resources.GetString(Resource.String.LanguageCode);
+                string language = Resources.GetString(Resource.String.language_code);
                 row.FindViewById<TextView>(Resource.Id.DegreeTextView).Text = kvp.Key.Degree[language];
                 row.FindViewById<TextView>(Resource.Id.DescriptionTextView).Text = kvp.Key.Description[language];
                 // Achievements not yet earned are dimmed to 45% opacity.
@@ -474,13 +474,13 @@ namespace Schnittkraftmeister.Android.Activities
 
         /// <summary>
         /// One animator drives every listed element, so they all share the duration and the easing.
-        /// Out runs the value from 1 to 0 and In from 0 to 1. The task completes when the animator
+        /// Hide runs the value from 1 to 0 and Show from 0 to 1. The task completes when the animator
         /// ends, or is cancelled if the animation is cancelled.
         /// </summary>
         public Task AnimateInterfaceElementsAsync(TimeSpan animationDuration, AnimationTypes animationType, params ScoresInterfaceElements[] interfaceElements)
         {
             var tcs = new TaskCompletionSource<bool>();
-            ValueAnimator animator = animationType == AnimationTypes.Out ?
+            ValueAnimator animator = animationType == AnimationTypes.Hide ?
                 ValueAnimator.OfFloat(1f, 0f) :
                 ValueAnimator.OfFloat(0f, 1f);
             animator.SetInterpolator(new AccelerateDecelerateInterpolator());
@@ -501,19 +501,19 @@ namespace Schnittkraftmeister.Android.Activities
                     // The busy indicator fades its parent container rather than the bar itself.
                     // The container is made visible first so a fade-in can be seen, and it is set
                     // to Gone only after a fade-out has finished.
-                    case ScoresInterfaceElements.BusyIndicator:
+                    case ScoresInterfaceElements.TBusyIndicator _:
                         parent.Visibility = ViewStates.Visible;
                         animator.Update += (s, e) =>
                         {
                             parent.Alpha = (float)e.Animation.AnimatedValue;
                         };
-                        if (animationType == AnimationTypes.Out)
+                        if (animationType == AnimationTypes.Hide)
                             animator.AnimationEnd += (s, e) =>
                             {
                                 parent.Visibility = ViewStates.Gone;
                             };
                         break;
-                    case ScoresInterfaceElements.ScreenHeading:
+                    case ScoresInterfaceElements.TScreenHeading _:
                         animator.Update += (s, e) =>
                         {
                             // Alpha rises five times faster than the slide, so the element is
@@ -523,27 +523,27 @@ namespace Schnittkraftmeister.Android.Activities
                             // The offset shrinks from the full translation at value 0 to zero at
                             // value 1. With the -3 factor and a 200 px wide view, the heading
                             // starts 600 px to the left and ends in place. The same factors run in
-                            // reverse for an Out animation.
+                            // reverse for a Hide animation.
                             parent.TranslationX = TranslationsX[interfaceElement] * view.Width * (1f - (float)e.Animation.AnimatedValue);
                             parent.TranslationY = TranslationsY[interfaceElement] * view.Height * (1f - (float)e.Animation.AnimatedValue);
                         };
                         break;
-                    case ScoresInterfaceElements.DeleteScoresDialog:
+                    case ScoresInterfaceElements.TDeleteScoresDialog _:
                         // The start alpha is set before the first frame so the dialog does not
                         // flash at its old opacity when it is made visible.
                         view.Visibility = ViewStates.Visible;
-                        view.Alpha = animationType == AnimationTypes.Out ? 1f : 0f;
+                        view.Alpha = animationType == AnimationTypes.Hide ? 1f : 0f;
                         animator.Update += (s, e) =>
                         {
                             view.Alpha = (float)e.Animation.AnimatedValue;
                         };
-                        if (animationType == AnimationTypes.Out)
+                        if (animationType == AnimationTypes.Hide)
                             animator.AnimationEnd += (s, e) =>
                             {
                                 view.Visibility = ViewStates.Gone;
                             };
                         break;
-                    case ScoresInterfaceElements.DeleteScoresButton:
+                    case ScoresInterfaceElements.TDeleteScoresButton _:
                         animator.Update += (s, e) =>
                         {
                             // Same curve as the screen heading: opaque from value 0.2 on, while

@@ -123,7 +123,7 @@ namespace Schnittkraftmeister.Android.Activities
             // Start states are applied directly, without animation: elements the view model lists
             // as visible appear at full alpha, others are transparent.
             var visibleInterfaceElements = Skm.Instance.SettingsViewModel.VisibleInterfaceElements;
-            var interfaceElement = SettingsInterfaceElements.BusyIndicator;
+            SettingsInterfaceElements interfaceElement = SettingsInterfaceElements.BusyIndicator;
             var viewGroup = (View)this.Views[interfaceElement].Parent;
             var visible = visibleInterfaceElements.Contains(interfaceElement);
             viewGroup.Alpha = visible ? 1.0f : 0.0f;
@@ -273,9 +273,9 @@ namespace Schnittkraftmeister.Android.Activities
             // still completes after the duration.
             var tcs = new TaskCompletionSource<bool>();
 
-            // FadeOut runs the animated value from 1 to 0, every other type from 0 to 1; one
+            // Hide runs the animated value from 1 to 0, every other type from 0 to 1; one
             // animator drives all requested elements so they move in step.
-            var animator = animationType == AnimationTypes.FadeOut ? ValueAnimator.OfFloat(1.0f, 0.0f) : ValueAnimator.OfFloat(0.0f, 1.0f);
+            var animator = animationType == AnimationTypes.Hide ? ValueAnimator.OfFloat(1.0f, 0.0f) : ValueAnimator.OfFloat(0.0f, 1.0f);
             animator.SetInterpolator(new AccelerateDecelerateInterpolator());
             animator.SetDuration((long)animationDuration.TotalMilliseconds);
 
@@ -297,7 +297,7 @@ namespace Schnittkraftmeister.Android.Activities
                             parent.Alpha = (float)e.Animation.AnimatedValue;
                         };
 
-                        if (animationType == AnimationTypes.FadeOut)
+                        if (animationType == AnimationTypes.Hide)
                         {
                             animator.AnimationEnd += delegate
                             {

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Schnittkraftmeister.Tests
+{
+    [CollectionDefinition("device", DisableParallelization = true)]
+    public class DeviceCollection
+    {
+    }
+
+    /// <summary>
+    /// The app started on the stand-in device, as the example starts it, with its own home folder.
+    /// Each start loads the app afresh, so no state of an earlier start is left but its files.
+    /// </summary>
+    sealed class Phone : IDisposable
+    {
+        private sealed class AppLoadContext : AssemblyLoadContext
+        {
+            protected override Assembly Load(AssemblyName name) =>
+                name.Name.StartsWith("Schnittkraftmeister") ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+        }
+
+        public string Home { get; }
+        public global::Android.Device Device { get; }
+
+        public Phone(string home = null)
+        {
+            Home = home ?? Directory.CreateTempSubdirectory("skm").FullName;
+            Environment.SetEnvironmentVariable("HOME", Home);
+            Device = new global::Android.Device(new AppLoadContext().LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "SchnittkraftmeisterAndroid.dll")), TextWriter.Null);
+            Device.Start();
+        }
+
+        public string Documents => Path.Combine(Home, "Documents");
+
+        /// <summary>
+        /// Carries out the commands and returns what they printed.
+        /// </summary>
+        public string Do(params string[] commands) => string.Concat(commands.Select(Device.Execute));
+
+        public string Show() => Do("show");
+
+        /// <summary>
+        /// The line of the shown screen that describes the view with the id.
+        /// </summary>
+        public string Line(string id) => Line(Show(), id);
+
+        public static string Line(string screen, string id) =>
+            Regex.Match(screen, @"^ *" + id + @" \w+.*$", RegexOptions.Multiline).Value.Trim();
+
+        public void Dispose() => Device.End(null);
+    }
+}
