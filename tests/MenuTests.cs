@@ -9,7 +9,7 @@ namespace Schnittkraftmeister.Tests
         public void TheMenuSlidesInWithItsButtonsEnabled()
         {
             using var phone = new Phone();
-            var screen = phone.Show();
+            var screen = phone.Until(s => !Phone.Line(s, "CreditsButton").Contains("disabled"));
             Assert.StartsWith("> show\nscreen: MenuActivity", screen);
             foreach (var button in new[] { "GameButton", "ScoresButton", "HelpButton", "SettingsButton", "LikeButton", "CreditsButton", "ContactButton" })
             {

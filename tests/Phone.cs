@@ -21,18 +21,28 @@ namespace Schnittkraftmeister.Tests
     {
         private sealed class AppLoadContext : AssemblyLoadContext
         {
+            private readonly string Directory;
+
+            public AppLoadContext(string directory)
+            {
+                Directory = directory;
+            }
+
             protected override Assembly Load(AssemblyName name) =>
-                name.Name.StartsWith("Schnittkraftmeister") ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+                name.Name.StartsWith("Schnittkraftmeister") ? LoadFromAssemblyPath(Path.Combine(Directory, name.Name + ".dll")) : null;
         }
 
         public string Home { get; }
         public global::Android.Device Device { get; }
 
-        public Phone(string home = null)
+        /// <param name="home">The home folder of an earlier start, or null for a new one.</param>
+        /// <param name="appDirectory">Where the app is installed, by default beside the tests.</param>
+        public Phone(string home = null, string appDirectory = null)
         {
             Home = home ?? Directory.CreateTempSubdirectory("skm").FullName;
             Environment.SetEnvironmentVariable("HOME", Home);
-            Device = new global::Android.Device(new AppLoadContext().LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "SchnittkraftmeisterAndroid.dll")), TextWriter.Null);
+            appDirectory = appDirectory ?? AppContext.BaseDirectory;
+            Device = new global::Android.Device(new AppLoadContext(appDirectory).LoadFromAssemblyPath(Path.Combine(appDirectory, "SchnittkraftmeisterAndroid.dll")), TextWriter.Null);
             Device.Start();
         }
 
@@ -44,6 +54,21 @@ namespace Schnittkraftmeister.Tests
         public string Do(params string[] commands) => string.Concat(commands.Select(Device.Execute));
 
         public string Show() => Do("show");
+
+        /// <summary>
+        /// Shows the screen until it satisfies the condition.
+        /// </summary>
+        public string Until(Func<string, bool> condition, int timeoutMillis = 20000)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            var screen = Show();
+            while (!condition(screen))
+            {
+                Assert.True(watch.ElapsedMilliseconds < timeoutMillis, "The screen never got there:\n" + screen);
+                screen = Show();
+            }
+            return screen;
+        }
 
         /// <summary>
         /// The line of the shown screen that describes the view with the id.

@@ -28,7 +28,6 @@ namespace Android.OS
         private long LastWork;
         private bool Working;
         private bool Quit;
-        private int Operations;
 
         internal Looper(Action<System.Exception> crash)
         {
@@ -68,14 +67,13 @@ namespace Android.OS
         }
 
         /// <summary>
-        /// Idle: no async void method of the app is still running, nothing ran for quietMillis and
-        /// nothing is due within them.
+        /// Idle: nothing ran for quietMillis and nothing is due within them.
         /// </summary>
         internal bool IsIdle(long quietMillis)
         {
             lock (Gate)
             {
-                return Quit || (Volatile.Read(ref Operations) == 0 && !Working && Now - LastWork >= quietMillis
+                return Quit || (!Working && Now - LastWork >= quietMillis
                     && !Queue.Exists(item => item.Due <= Now + quietMillis));
             }
         }
@@ -145,16 +143,6 @@ namespace Android.OS
         public override SynchronizationContext CreateCopy()
         {
             return this;
-        }
-
-        public override void OperationStarted()
-        {
-            Interlocked.Increment(ref Operations);
-        }
-
-        public override void OperationCompleted()
-        {
-            Interlocked.Decrement(ref Operations);
         }
     }
 

@@ -748,7 +748,7 @@ namespace Schnittkraftmeister.Android.Activities
                             // widths, and at 1 it is exactly the selected page. Example: page 1
                             // with PageWidth 500 on a 1920 display starts at 500 + 3840 and ends
                             // at 500.
-                            animator.Update += (s, e) => this.OptionsScrollView.ScrollX = Skm.Instance.GameViewModel.SelectedOptionIndex.Value * this.OptionsScrollView.PageWidth + 2 * (int)(displaySize.X * (float)e.Animation.AnimatedValue);
+                            animator.Update += (s, e) => this.OptionsScrollView.ScrollX = Skm.Instance.GameViewModel.SelectedOptionIndex.Value * this.OptionsScrollView.PageWidth + 2 * (int)(displaySize.X * (1 - (float)e.Animation.AnimatedValue));
                             // The spacers are reset and laid out again right after the start frame
                             // is set. The new widths take effect on the next layout pass, which
                             // runs after this method returns and therefore after the scroll
