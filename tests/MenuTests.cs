@@ -9,7 +9,7 @@ namespace Schnittkraftmeister.Tests
         public void TheMenuSlidesInWithItsButtonsEnabled()
         {
             using var phone = new Phone();
-            var screen = phone.Until(s => !Phone.Line(s, "CreditsButton").Contains("disabled"));
+            var screen = phone.Menu();
             Assert.StartsWith("> show\nscreen: MenuActivity", screen);
             foreach (var button in new[] { "GameButton", "ScoresButton", "HelpButton", "SettingsButton", "LikeButton", "CreditsButton", "ContactButton" })
             {
@@ -22,6 +22,7 @@ namespace Schnittkraftmeister.Tests
         public void TheCreditsButtonHidesAndShowsTheNotepad()
         {
             using var phone = new Phone();
+            phone.Menu();
             phone.Do("tap CreditsButton");
             Assert.Equal("NotepadLayout FrameLayout translation=-640,-544", phone.Line("NotepadLayout"));
             phone.Do("tap CreditsButton");
@@ -32,6 +33,7 @@ namespace Schnittkraftmeister.Tests
         public void TheLikeContactAndWebsiteButtonsPrintTheirIntents()
         {
             using var phone = new Phone();
+            phone.Menu();
             Assert.Contains("intent: action=android.intent.action.VIEW data=https://www.facebook.com/schnittkraftmeister", phone.Do("tap LikeButton"));
             Assert.Contains("intent: action=android.intent.action.CHOOSER android.intent.extra.TITLE=\"Email ..\" for { action=android.intent.action.SENDTO data=mailto:support@institute.example",
                 phone.Do("tap CreditsButton", "tap ContactButton"));
@@ -44,6 +46,7 @@ namespace Schnittkraftmeister.Tests
         public void BackBringsTheNotepadBackThenClosesTheApp()
         {
             using var phone = new Phone();
+            phone.Menu();
             phone.Do("tap CreditsButton", "back");
             Assert.Equal("NotepadLayout FrameLayout", phone.Line("NotepadLayout"));
             Assert.False(phone.Device.Ended);

@@ -56,6 +56,11 @@ namespace Schnittkraftmeister.Tests
         public string Show() => Do("show");
 
         /// <summary>
+        /// Waits until the menu has come in.
+        /// </summary>
+        public string Menu() => Until(s => s.Contains("screen: MenuActivity") && !Line(s, "CreditsButton").Contains("disabled"));
+
+        /// <summary>
         /// Shows the screen until it satisfies the condition.
         /// </summary>
         public string Until(Func<string, bool> condition, int timeoutMillis = 20000)

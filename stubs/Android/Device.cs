@@ -16,7 +16,7 @@ using Android.Widget;
 namespace Android
 {
     /// <summary>
-    /// Commands: tap ID, back, type ID TEXT, swipe ID DX, dialog positive|negative, wait MS, show.
+    /// Commands: tap ID, back, type ID TEXT, swipe ID DISTANCE, dialog positive|negative, wait MS, show.
     /// After each command it waits until the main thread has been idle for a while, so a script
     /// sees what the command did.
     /// </summary>
@@ -106,7 +106,7 @@ namespace Android
                         OnMain(() => { var field = Find<EditText>(words[1]); if (field != null) field.Text = words.Length > 2 ? words[2] : ""; });
                         break;
                     case "swipe":
-                        OnMain(() => Swipe(Find<HorizontalScrollView>(words[1]), int.Parse(words[2])));
+                        OnMain(() => Swipe(Find<View>(words[1]), int.Parse(words[2])));
                         break;
                     case "dialog":
                         OnMain(() => PressDialogButton(words[1]));
@@ -190,11 +190,15 @@ namespace Android
             return (T)view;
         }
 
-        private static void Swipe(HorizontalScrollView view, int dx)
+        /// <summary>
+        /// Scrolls a horizontal scroll view by distance pixels to the right, a scroll view down.
+        /// </summary>
+        private static void Swipe(View view, int distance)
         {
             if (view == null) return;
             view.OnTouchEvent(new MotionEvent(MotionEventActions.Down));
-            view.ScrollTo(view.ScrollX + dx, 0);
+            if (view is ScrollView) view.ScrollTo(0, view.ScrollY + distance);
+            else view.ScrollTo(view.ScrollX + distance, 0);
             view.OnTouchEvent(new MotionEvent(MotionEventActions.Move));
             view.OnTouchEvent(new MotionEvent(MotionEventActions.Up));
         }

@@ -211,6 +211,8 @@ namespace Schnittkraftmeister.ViewModels
         public async Task ConfirmAbortingGameButton_Tapped()
         {
             UserInteractionEnabled = false;
+            // The aborted game's ticks must not count down the next game.
+            Skm.StopTimer();
             await HideInterfaceElementsAsync(TimeSpan.FromMilliseconds(250),
                 GameInterfaceElements.AbortGameDialog);
             UserInteractionEnabled = true;
