@@ -9,70 +9,23 @@ namespace Schnittkraftmeister.Tests
     [Collection("device")]
     public class GameScreenTests : IDisposable
     {
-        private static readonly string[] Slots = { "First", "Second", "Third" };
-
         private readonly Phone Phone = new Phone();
 
         public void Dispose() => Phone.Dispose();
-
-        private static bool Shown(string screen, string id) =>
-            Phone.Line(screen, id) is var line && line != "" && !line.Contains(" alpha=") && !line.Contains(" gone") && !line.Contains(" invisible");
-
-        private static string Text(string screen, string id) => Regex.Match(Phone.Line(screen, id), "\"(.*)\"").Groups[1].Value;
-
-        private static string Image(string screen, string id) => Regex.Match(Phone.Line(screen, id), "image=(\\S*)").Groups[1].Value;
-
-        private static int AnswerSlot(string screen) =>
-            Array.FindIndex(Slots, slot => Image(screen, slot + "OptionImageView").EndsWith("-answer.png"));
-
-        private static int Dimmed(string screen) => Regex.Matches(screen, @"^ *View alpha=0\.5$", RegexOptions.Multiline).Count;
-
-        private string Question(string progress) =>
-            Phone.Until(s => Text(s, "ProgressTextView") == progress && Shown(s, "OptionsScrollView") && Shown(s, "DesignationImageView") && Phone.Line(s, "StatusLayout") == "StatusLayout LinearLayout");
-
-        private string StartGame()
-        {
-            Phone.Menu();
-            Phone.Do("tap GameButton");
-            return Question("L 1/2 1/2");
-        }
-
-        /// <summary>
-        /// Taps the correction image of the slot: the first tap scrolls an option that isn't
-        /// centred to the middle, a tap on the centred one picks it.
-        /// </summary>
-        private string Pick(string screen, int slot)
-        {
-            if (Phone.Line(screen, "OptionsScrollView").Contains("scroll=" + slot * 400 + ",0") || (slot == 0 && !Phone.Line(screen, "OptionsScrollView").Contains("scroll=")))
-            {
-                return Phone.Do("tap " + Slots[slot] + "CorrectionImageView");
-            }
-            return Phone.Do("tap " + Slots[slot] + "CorrectionImageView", "tap " + Slots[slot] + "CorrectionImageView");
-        }
-
-        private string AnswerRight() => Pick(Phone.Show(), AnswerSlot(Phone.Show()));
-
-        private string AnswerWrong()
-        {
-            var screen = Phone.Show();
-            return Pick(screen, (AnswerSlot(screen) + 1) % 3);
-        }
-
-        private string GameOver() => Phone.Until(s => Shown(s, "RestartButton") && !Phone.Line(s, "GameOverHeadingImageView").Contains("alpha") && Phone.Line(s, "FrameLayout").Length > 0 && Regex.IsMatch(s, "^ *FrameLayout\r?$", RegexOptions.Multiline));
 
         [Fact]
         public void StartingAGameFlashesTheIntroThenShowsTheFirstQuestion()
         {
             Phone.Menu();
             Phone.Do("tap GameButton");
-            Phone.Until(s => Shown(s, "IntroImageView"));
-            var screen = Question("L 1/2 1/2");
-            Assert.Matches("^GameData/Examples/(truss/|beam/)?[nmq]1-designation.png$", Image(screen, "DesignationImageView"));
+            Phone.Until(s => Phone.Shown(s, "IntroImageView"));
+            var screen = Phone.Question("L 1/2 1/2");
+            Assert.Matches("^GameData/Examples/(truss/|beam/)?[nmq]1-designation.png$", Phone.Image(screen, "DesignationImageView"));
             Assert.Single(Regex.Matches(screen, "ExampleTypeTextView TextView \""));
-            var options = Slots.Select(slot => Image(screen, slot + "OptionImageView")).ToList();
+            var options = Phone.Slots.Select(slot => Phone.Image(screen, slot + "OptionImageView")).ToList();
             Assert.Single(options, o => o.EndsWith("-answer.png"));
             Assert.Equal(2, options.Count(o => Regex.IsMatch(o, "-option[123].png$")));
-            Assert.Equal("0/0", Text(screen, "ScoreTextView"));
+            Assert.Equal("0/0", Phone.Text(screen, "ScoreTextView"));
             Assert.Equal(10, Regex.Matches(screen, @"^ *View( alpha=0\.5)?$", RegexOptions.Multiline).Count);
             Assert.Contains("scroll=400,0", Phone.Line(screen, "OptionsScrollView"));
         }
@@ -80,7 +33,7 @@ namespace Schnittkraftmeister.Tests
         [Fact]
         public void TappingACorrectionImageOrSwipingMovesBetweenOptions()
         {
-            StartGame();
+            Phone.StartGame();
             Phone.Do("tap FirstCorrectionImageView");
             Assert.Equal("OptionsScrollView OptionsScrollView", Phone.Line("OptionsScrollView"));
             Phone.Do("swipe OptionsScrollView 300");
@@ -94,102 +47,102 @@ namespace Schnittkraftmeister.Tests
         [Fact]
         public void ARightAnswerScoresAndLeadsToTheNextQuestion()
         {
-            StartGame();
-            AnswerRight();
-            var screen = Question("L 1/2 2/2");
-            var points = int.Parse(Text(screen, "ScoreTextView").Split('/')[0]);
+            Phone.StartGame();
+            Phone.AnswerRight();
+            var screen = Phone.Question("L 1/2 2/2");
+            var points = int.Parse(Phone.Text(screen, "ScoreTextView").Split('/')[0]);
             Assert.InRange(points, 11, 20);
-            Assert.EndsWith("/0", Text(screen, "ScoreTextView"));
+            Assert.EndsWith("/0", Phone.Text(screen, "ScoreTextView"));
         }
     
         private string LevelAchievement() =>
-            Phone.Until(s => Shown(s, "LevelCompletedAchievementLayout"));
+            Phone.Until(s => Phone.Shown(s, "LevelCompletedAchievementLayout"));
 
         private string Results => File.Exists(Path.Combine(Phone.Documents, "gameResults.xml")) ? File.ReadAllText(Path.Combine(Phone.Documents, "gameResults.xml")) : null;
 
         [Fact]
         public void FinishingALevelShowsItsAchievementThenTheNextLevel()
         {
-            StartGame();
-            AnswerRight();
-            Question("L 1/2 2/2");
-            AnswerRight();
+            Phone.StartGame();
+            Phone.AnswerRight();
+            Phone.Question("L 1/2 2/2");
+            Phone.AnswerRight();
             var screen = LevelAchievement();
-            Assert.Matches("^Level completed: (Quick apprentice|Apprentice)$", Text(screen, "LevelCompletedAchievementTitleTextView"));
-            Assert.Matches("^Completed the level Trusses and beams( quickly)?\\.$", Text(screen, "LevelCompletedAchievementDescriptionTextView"));
-            Assert.Matches("^GameData/Achievements/level1-completed(-quickly)?.png$", Image(screen, "LevelCompletedAchievementImageView"));
-            Question("L 2/2 1/2");
+            Assert.Matches("^Level completed: (Quick apprentice|Apprentice)$", Phone.Text(screen, "LevelCompletedAchievementTitleTextView"));
+            Assert.Matches("^Completed the level Trusses and beams( quickly)?\\.$", Phone.Text(screen, "LevelCompletedAchievementDescriptionTextView"));
+            Assert.Matches("^GameData/Achievements/level1-completed(-quickly)?.png$", Phone.Image(screen, "LevelCompletedAchievementImageView"));
+            Phone.Question("L 2/2 1/2");
         }
 
         [Fact]
         public void FinishingAllLevelsShowsTheAllLevelsAchievementSavesTheResultAndRestarts()
         {
-            StartGame();
+            Phone.StartGame();
             foreach (var progress in new[] { "L 1/2 2/2", "L 2/2 1/2", "L 2/2 2/2" })
             {
-                AnswerRight();
-                Question(progress);
+                Phone.AnswerRight();
+                Phone.Question(progress);
             }
-            AnswerRight();
-            var screen = Phone.Until(s => Shown(s, "AllLevelsCompletedAchievementLayout") && Shown(s, "ScoresButton") && !Phone.Line(s, "RestartButton").Contains("disabled"));
-            Assert.Matches("^GameData/Achievements/all-levels-completed(-quickly)?.png$", Image(screen, "AllLevelsCompletedImageView"));
-            var points = Text(screen, "ScoreTextView");
+            Phone.AnswerRight();
+            var screen = Phone.Until(s => Phone.Shown(s, "AllLevelsCompletedAchievementLayout") && Phone.Shown(s, "ScoresButton") && !Phone.Line(s, "RestartButton").Contains("disabled"));
+            Assert.Matches("^GameData/Achievements/all-levels-completed(-quickly)?.png$", Phone.Image(screen, "AllLevelsCompletedImageView"));
+            var points = Phone.Text(screen, "ScoreTextView");
             Assert.Contains("<points>" + points, Results);
 
             Phone.Do("tap ScoresButton");
-            screen = Phone.Until(s => s.Contains("screen: ScoresActivity") && Shown(s, "ContentScrollView"));
+            screen = Phone.Until(s => s.Contains("screen: ScoresActivity") && Phone.Shown(s, "ContentScrollView"));
             Assert.Matches("TextView \"1\"\\s+TextView \"Player\"\\s+TextView \"" + points + "\"", screen);
             Phone.Do("back");
-            Phone.Until(s => s.Contains("screen: GameActivity") && Shown(s, "RestartButton"));
+            Phone.Until(s => s.Contains("screen: GameActivity") && Phone.Shown(s, "RestartButton"));
 
             Phone.Do("tap RestartButton");
-            screen = Question("L 1/2 1/2");
-            Assert.Equal("0/0", Text(screen, "ScoreTextView"));
+            screen = Phone.Question("L 1/2 1/2");
+            Assert.Equal("0/0", Phone.Text(screen, "ScoreTextView"));
         }
 
         [Fact]
         public void AWrongAnswerWithoutCorrectionsShowsTheTickAndShadowsAndEndsTheGame()
         {
-            var screen = StartGame();
-            var answer = AnswerSlot(screen);
-            AnswerWrong();
-            screen = GameOver();
-            Assert.Equal("@drawable/game_img_correct_answer", Image(screen, Slots[answer] + "OptionSelectionFeedbackImageView"));
+            var screen = Phone.StartGame();
+            var answer = Phone.AnswerSlot(screen);
+            Phone.AnswerWrong();
+            screen = Phone.GameOver();
+            Assert.Equal("@drawable/game_img_correct_answer", Phone.Image(screen, Phone.Slots[answer] + "OptionSelectionFeedbackImageView"));
             foreach (var wrong in new[] { (answer + 1) % 3, (answer + 2) % 3 })
             {
-                Assert.True(Shown(screen, Slots[wrong] + "OptionSelectionFeedbackImageView"), screen);
-                Assert.Equal("@drawable/game_img_wrong_answer", Image(screen, Slots[wrong] + "OptionSelectionFeedbackImageView"));
+                Assert.True(Phone.Shown(screen, Phone.Slots[wrong] + "OptionSelectionFeedbackImageView"), screen);
+                Assert.Equal("@drawable/game_img_wrong_answer", Phone.Image(screen, Phone.Slots[wrong] + "OptionSelectionFeedbackImageView"));
             }
-            Assert.True(Shown(screen, Slots[answer] + "OptionSelectionFeedbackImageView"));
-            Assert.Equal("0", Text(screen, "ScoreTextView"));
+            Assert.True(Phone.Shown(screen, Phone.Slots[answer] + "OptionSelectionFeedbackImageView"));
+            Assert.Equal("0", Phone.Text(screen, "ScoreTextView"));
             // A game without points is not saved.
             Assert.Null(Results);
 
             Phone.Do("tap RestartButton");
-            Question("L 1/2 1/2");
+            Phone.Question("L 1/2 1/2");
         }
 
         [Fact]
         public void AWrongAnswerWithCorrectionsShowsTheCorrectionsAndSavesThePoints()
         {
-            StartGame();
-            AnswerRight();
-            Question("L 1/2 2/2");
-            AnswerRight();
-            var screen = Question("L 2/2 1/2");
-            var answer = AnswerSlot(screen);
-            AnswerWrong();
-            screen = GameOver();
-            Assert.True(Shown(screen, Slots[answer] + "OptionSelectionFeedbackImageView"), screen);
-            Assert.Equal("@drawable/game_img_correct_answer", Image(screen, Slots[answer] + "OptionSelectionFeedbackImageView"));
+            Phone.StartGame();
+            Phone.AnswerRight();
+            Phone.Question("L 1/2 2/2");
+            Phone.AnswerRight();
+            var screen = Phone.Question("L 2/2 1/2");
+            var answer = Phone.AnswerSlot(screen);
+            Phone.AnswerWrong();
+            screen = Phone.GameOver();
+            Assert.True(Phone.Shown(screen, Phone.Slots[answer] + "OptionSelectionFeedbackImageView"), screen);
+            Assert.Equal("@drawable/game_img_correct_answer", Phone.Image(screen, Phone.Slots[answer] + "OptionSelectionFeedbackImageView"));
             foreach (var wrong in new[] { (answer + 1) % 3, (answer + 2) % 3 })
             {
-                Assert.False(Shown(screen, Slots[wrong] + "OptionSelectionFeedbackImageView"));
-                Assert.True(Shown(screen, Slots[wrong] + "CorrectionImageView"));
-                Assert.Matches("^GameData/Examples/(truss/)?[nmq]2-correction[123].png$", Image(screen, Slots[wrong] + "CorrectionImageView"));
+                Assert.False(Phone.Shown(screen, Phone.Slots[wrong] + "OptionSelectionFeedbackImageView"));
+                Assert.True(Phone.Shown(screen, Phone.Slots[wrong] + "CorrectionImageView"));
+                Assert.Matches("^GameData/Examples/(truss/)?[nmq]2-correction[123].png$", Phone.Image(screen, Phone.Slots[wrong] + "CorrectionImageView"));
             }
-            Assert.Equal("", Image(screen, Slots[answer] + "CorrectionImageView"));
-            var points = Text(screen, "ScoreTextView");
+            Assert.Equal("", Phone.Image(screen, Phone.Slots[answer] + "CorrectionImageView"));
+            var points = Phone.Text(screen, "ScoreTextView");
             Assert.InRange(int.Parse(points), 22, 40);
             Assert.Contains("<points>" + points, Results);
         }
@@ -197,37 +150,37 @@ namespace Schnittkraftmeister.Tests
         [Fact]
         public void WhenTheTimeRunsOutTheGameEndsWithTheLevelsPoints()
         {
-            StartGame();
-            AnswerRight();
-            var screen = Question("L 1/2 2/2");
-            var points = Text(screen, "ScoreTextView").Split('/')[0];
+            Phone.StartGame();
+            Phone.AnswerRight();
+            var screen = Phone.Question("L 1/2 2/2");
+            var points = Phone.Text(screen, "ScoreTextView").Split('/')[0];
             Phone.Do("wait 4500");
-            Assert.Equal(2, Dimmed(Phone.Show()));
-            screen = Phone.Until(s => Shown(s, "RestartButton"), 25000);
-            Assert.Equal(10, Dimmed(screen));
-            Assert.Equal(points, Text(screen, "ScoreTextView"));
+            Assert.Equal(2, Phone.Dimmed(Phone.Show()));
+            screen = Phone.Until(s => Phone.Shown(s, "RestartButton"), 25000);
+            Assert.Equal(10, Phone.Dimmed(screen));
+            Assert.Equal(points, Phone.Text(screen, "ScoreTextView"));
             Assert.Contains("<points>" + points + "</points>", Results);
         }
 
         [Fact]
         public void BackDuringAQuestionAsksBeforeLeavingAndTheNextGameCountsDownAtItsPace()
         {
-            StartGame();
+            Phone.StartGame();
             Phone.Do("back");
-            Assert.True(Shown(Phone.Show(), "AbortGameDialogRelativeLayout"));
+            Assert.True(Phone.Shown(Phone.Show(), "AbortGameDialogRelativeLayout"));
             Phone.Do("tap AlertDialogCancelButton");
             Assert.Contains(" gone", Phone.Line("AbortGameDialogRelativeLayout"));
             Phone.Do("back", "tap AbortGameDialogRelativeLayout", "wait 3000");
             var screen = Phone.Show();
             Assert.Contains(" gone", Phone.Line(screen, "AbortGameDialogRelativeLayout"));
-            Assert.Equal("L 1/2 1/2", Text(screen, "ProgressTextView"));
+            Assert.Equal("L 1/2 1/2", Phone.Text(screen, "ProgressTextView"));
             Phone.Do("back", "tap AlertDialogConfirmButton");
-            StartGame();
+            Phone.StartGame();
             Phone.Do("wait 3000");
-            Assert.Equal(1, Dimmed(Phone.Show()));
+            Assert.Equal(1, Phone.Dimmed(Phone.Show()));
 
-            AnswerWrong();
-            GameOver();
+            Phone.AnswerWrong();
+            Phone.GameOver();
             Phone.Do("back");
             Assert.Contains("screen: MenuActivity", Phone.Show());
         }
@@ -235,15 +188,15 @@ namespace Schnittkraftmeister.Tests
         [Fact]
         public void TheScoresButtonAfterAGameOpensTheScoresAndBackReturnsToTheSummary()
         {
-            StartGame();
-            AnswerWrong();
-            GameOver();
+            Phone.StartGame();
+            Phone.AnswerWrong();
+            Phone.GameOver();
             Phone.Do("tap ScoresButton");
-            Phone.Until(s => s.Contains("screen: ScoresActivity") && Shown(s, "ContentScrollView"));
+            Phone.Until(s => s.Contains("screen: ScoresActivity") && Phone.Shown(s, "ContentScrollView"));
             Phone.Do("back");
-            var screen = Phone.Until(s => s.Contains("screen: GameActivity") && Shown(s, "RestartButton"));
-            Assert.Equal("0", Text(screen, "ScoreTextView"));
-            Assert.True(Shown(screen, "OptionsScrollView"));
+            var screen = Phone.Until(s => s.Contains("screen: GameActivity") && Phone.Shown(s, "RestartButton"));
+            Assert.Equal("0", Phone.Text(screen, "ScoreTextView"));
+            Assert.True(Phone.Shown(screen, "OptionsScrollView"));
         }
 
         [Fact]

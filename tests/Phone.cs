@@ -83,6 +83,65 @@ namespace Schnittkraftmeister.Tests
         public static string Line(string screen, string id) =>
             Regex.Match(screen, @"^ *" + id + @" \w+.*$", RegexOptions.Multiline).Value.Trim();
 
+        /// <summary>
+        /// Whether the view is on screen, fully opaque.
+        /// </summary>
+        public static bool Shown(string screen, string id) =>
+            Line(screen, id) is var line && line != "" && !line.Contains(" alpha=") && !line.Contains(" gone") && !line.Contains(" invisible");
+
+        public static string Text(string screen, string id) => Regex.Match(Line(screen, id), "\"(.*)\"").Groups[1].Value;
+
+        public static string Image(string screen, string id) => Regex.Match(Line(screen, id), "image=(\\S*)").Groups[1].Value;
+
+        public static readonly string[] Slots = { "First", "Second", "Third" };
+
+        public static int AnswerSlot(string screen) =>
+            Array.FindIndex(Slots, slot => Image(screen, slot + "OptionImageView").EndsWith("-answer.png"));
+
+        public static int Dimmed(string screen) => Regex.Matches(screen, @"^ *View alpha=0\.5$", RegexOptions.Multiline).Count;
+
+        /// <summary>
+        /// Waits for the question with the progress text to be on screen.
+        /// </summary>
+        public string Question(string progress) =>
+            Until(s => Text(s, "ProgressTextView") == progress && Shown(s, "OptionsScrollView") && Shown(s, "DesignationImageView") && Line(s, "StatusLayout") == "StatusLayout LinearLayout");
+
+        public string StartGame()
+        {
+            Menu();
+            Do("tap GameButton");
+            return Question("L 1/2 1/2");
+        }
+
+        /// <summary>
+        /// Taps the correction image of the slot: the first tap scrolls an option that isn't
+        /// centred to the middle, a tap on the centred one picks it.
+        /// </summary>
+        private string Pick(string screen, int slot)
+        {
+            var scroll = Regex.Match(Line(screen, "OptionsScrollView"), "scroll=(\\d+)");
+            var centred = scroll.Success ? int.Parse(scroll.Groups[1].Value) / 400 : 0;
+            var tap = "tap " + Slots[slot] + "CorrectionImageView";
+            return centred == slot ? Do(tap) : Do(tap, tap);
+        }
+
+        public string AnswerRight()
+        {
+            var screen = Show();
+            return Pick(screen, AnswerSlot(screen));
+        }
+
+        public string AnswerWrong()
+        {
+            var screen = Show();
+            return Pick(screen, (AnswerSlot(screen) + 1) % 3);
+        }
+
+        /// <summary>
+        /// Waits for the game-over heading (in its unnamed parent) with the restart and scores buttons.
+        /// </summary>
+        public string GameOver() => Until(s => Shown(s, "RestartButton") && Shown(s, "ScoresButton") && Regex.IsMatch(s, "^ *FrameLayout$", RegexOptions.Multiline));
+
         public void Dispose() => Device.End(null);
     }
 }
