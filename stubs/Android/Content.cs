@@ -68,9 +68,9 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        public int Which { get; }
+        internal int Which { get; }
 
-        public DialogClickEventArgs(int which)
+        internal DialogClickEventArgs(int which)
         {
             Which = which;
         }

@@ -45,13 +45,13 @@ namespace Android.Graphics
 
     public class Bitmap : IDisposable
     {
-        public int Width { get; }
-        public int Height { get; }
+        internal int Width { get; }
+        internal int Height { get; }
 
         /// <summary>
         /// The asset the bitmap was decoded from, so the screen tells which image a view holds.
         /// </summary>
-        public string Source { get; }
+        internal string Source { get; }
 
         internal Bitmap(int width, int height, string source)
         {
@@ -123,8 +123,8 @@ namespace Android.Graphics.Drawables
 {
     public class Drawable
     {
-        public int Alpha { get; private set; } = 255;
-        public ColorFilter ColorFilter { get; private set; }
+        internal int Alpha { get; private set; } = 255;
+        internal ColorFilter ColorFilter { get; private set; }
 
         public virtual bool IsStateful => false;
 

@@ -17,7 +17,7 @@ namespace Android.Text
     {
         private readonly StringBuilder Text;
 
-        public List<(object What, int Start, int End)> Spans { get; } = new List<(object, int, int)>();
+        private readonly List<(object What, int Start, int End)> Spans = new List<(object, int, int)>();
 
         public SpannableStringBuilder(ICharSequence text)
         {
