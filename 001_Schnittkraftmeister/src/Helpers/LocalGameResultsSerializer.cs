@@ -73,9 +73,9 @@ namespace Schnittkraftmeister.Helpers
                                 gameResult.Player = new Player();
                                 break;
                             case XmlPlayerIdentifier:
-                                reader.Read();
-                                // Assumes a text node follows; an empty element yields its end
-                                // tag's empty value instead.
+                                // An empty element, as written for a null identifier, has no text
+                                // node; reading on would pass over the next start tag.
+                                if (!reader.IsEmptyElement) reader.Read();
                                 gameResult.Player.Identifier = reader.Value;
                                 break;
                             case XmlPlayerName:

@@ -54,7 +54,9 @@ namespace Schnittkraftmeister.Helpers
                                 player = new Player();
                                 break;
                             case XmlIdentifier:
-                                reader.Read();
+                                // An empty element, as written for a null identifier, has no text
+                                // node; reading on would pass over the next start tag.
+                                if (!reader.IsEmptyElement) reader.Read();
                                 // A "identifier" or "name" before "player" throws
                                 // NullReferenceException, which is not caught here.
                                 player.Identifier = reader.Value;
@@ -69,9 +71,10 @@ namespace Schnittkraftmeister.Helpers
 
                 return player;
             }
-            catch (XmlException)
+            catch (XmlException exception)
             {
-                // Malformed XML yields null without logging, unlike the score list loader.
+                // Malformed XML is logged and yields null, like the score list loader.
+                exception.Log();
                 return null;
             }
         }
