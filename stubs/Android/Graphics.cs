@@ -85,7 +85,6 @@ namespace Android.Graphics
 
         public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
         {
-            var start = stream.Position;
             var header = new byte[24];
             var read = 0;
             while (read < header.Length)
@@ -102,10 +101,9 @@ namespace Android.Graphics
             int width = bigEndian(16), height = bigEndian(20);
             if (opts != null && opts.InJustDecodeBounds)
             {
-                // Only the bounds were wanted: the stream is left where it was for the real decode.
+                // Only the bounds were wanted; as on a phone, the stream stays past what was read.
                 opts.OutWidth = width;
                 opts.OutHeight = height;
-                stream.Position = start;
                 return null;
             }
             var sampleSize = opts != null ? Math.Max(1, opts.InSampleSize) : 1;

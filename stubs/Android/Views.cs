@@ -155,6 +155,15 @@ namespace Android.Views
             Device.Current?.RequestLayout();
         }
 
+        /// <summary>
+        /// Runs the action on the main thread after what is already queued, a layout pass among it.
+        /// </summary>
+        public bool Post(Action action)
+        {
+            Android.OS.Looper.Main.Post(action, 0, this);
+            return true;
+        }
+
         internal int ScrollXValue, ScrollYValue;
 
         public int ScrollX

@@ -744,19 +744,21 @@ namespace Schnittkraftmeister.Android.Activities
                             // SelectedOptionIndex must be set before Options is animated; .Value
                             // throws when it is null.
                             this.OptionsScrollView.ScrollTo(Skm.Instance.GameViewModel.SelectedOptionIndex.Value * this.OptionsScrollView.PageWidth, 0);
-                            // At animated value 0 the scroll is the selected page plus two display
-                            // widths, and at 1 it is exactly the selected page. Example: page 1
-                            // with PageWidth 500 on a 1920 display starts at 500 + 3840 and ends
-                            // at 500.
-                            animator.Update += (s, e) => this.OptionsScrollView.ScrollX = Skm.Instance.GameViewModel.SelectedOptionIndex.Value * this.OptionsScrollView.PageWidth + 2 * (int)(displaySize.X * (1 - (float)e.Animation.AnimatedValue));
-                            // The spacers are reset and laid out again right after the start frame
-                            // is set. The new widths take effect on the next layout pass, which
-                            // runs after this method returns and therefore after the scroll
-                            // handler is already attached.
-                            firstOptionSpaceLayout.LayoutParameters.Width = this.OptionsBufferSize;
-                            secondOptionSpaceLayout.LayoutParameters.Width = this.OptionsBufferSize;
-                            this.OptionsScrollView.RequestLayout();
-                            this.OptionsScrollView.ScrollTo(Skm.Instance.GameViewModel.SelectedOptionIndex.Value * this.OptionsScrollView.PageWidth, 0);
+                            // At animated value 0 the scroll is the selected page, which the widened
+                            // spacer fills, and at 1 it is the selected page plus two display
+                            // widths, where the selected option rests. Example: page 1 with
+                            // PageWidth 500 on a 1920 display starts at 500 and ends at 500 + 3840.
+                            animator.Update += (s, e) => this.OptionsScrollView.ScrollX = Skm.Instance.GameViewModel.SelectedOptionIndex.Value * this.OptionsScrollView.PageWidth + 2 * (int)(displaySize.X * (float)e.Animation.AnimatedValue);
+                            // The spacers are reset and laid out again when the slide has ended,
+                            // and the scroll goes back to the selected page, so the options stay
+                            // where they came to rest.
+                            animator.AnimationEnd += (s, e) =>
+                            {
+                                firstOptionSpaceLayout.LayoutParameters.Width = this.OptionsBufferSize;
+                                secondOptionSpaceLayout.LayoutParameters.Width = this.OptionsBufferSize;
+                                this.OptionsScrollView.RequestLayout();
+                                this.OptionsScrollView.ScrollTo(Skm.Instance.GameViewModel.SelectedOptionIndex.Value * this.OptionsScrollView.PageWidth, 0);
+                            };
                         }
                         else
                         {

@@ -117,8 +117,8 @@ namespace Schnittkraftmeister.Android.Activities
             // with TranslationsX = 3 and a width of 200 px it starts 600 px to the right. This is
             // the pose the update in AnimateInterfaceElementsAsync reaches when the animated value
             // is 0.
-            layout.TranslationX = isVisible ? 0 : TranslationsX [element] * layout.Width;
-            layout.TranslationY = isVisible ? 0 : TranslationsY [element] * layout.Height;
+            layout.TranslationX = isVisible ? 0 : TranslationsX [element] * Views [element].Width;
+            layout.TranslationY = isVisible ? 0 : TranslationsY [element] * Views [element].Height;
             element = HelpInterfaceElements.ContentButtons;
             Views [element].Alpha = visible.Contains (element) ? 1 : 0;
             element = HelpInterfaceElements.RulesButtonActiveState;
@@ -224,9 +224,9 @@ namespace Schnittkraftmeister.Android.Activities
 			case HelpContentTypes.InternalForces: inflator.Inflate (Resource.Layout.HelpIntForces, contentLayout); break;
 			case HelpContentTypes.ExternalForces: inflator.Inflate (Resource.Layout.HelpExtForces, contentLayout); break;
 			}
-			// The scroll is restored after inflation, since before that the content is not yet
-			// there to scroll through.
-			ContentScrollView.ScrollTo (0, (int)Skm.Instance.HelpViewModel.ContentScrollPositions [Skm.Instance.HelpViewModel.CurrentContent]);
+			// The scroll is restored once the new page has been laid out, since before that the
+			// scroll view still measures the old page and would cut the position to its height.
+			ContentScrollView.Post (() => ContentScrollView.ScrollTo (0, (int)Skm.Instance.HelpViewModel.ContentScrollPositions [Skm.Instance.HelpViewModel.CurrentContent]));
 		}
 
         // INTERFACE IMPLEMENTATION: ISCREENCONTROLLER<HelpInterfaceElements>

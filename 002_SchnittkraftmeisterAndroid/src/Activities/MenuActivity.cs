@@ -223,30 +223,28 @@ namespace Schnittkraftmeister.Android.Activities
 
 			// game button
             var gameButton = MenuViews[MenuInterfaceElements.GameButton];
-			// The offset is measured on the parent layout here, but the animation scales it by the
-			// button's own size. If the two sizes differ, the element can jump when the animation
-			// starts.
+			// The parent layout is moved, by the button's own size as in the animation.
 			var gameButtonLayout = (View)gameButton.Parent;
             var gameButtonViewVisible = visibleInterfaceElements.Contains(MenuInterfaceElements.GameButton);
             gameButtonLayout.Alpha = gameButtonViewVisible ? 1.0f : 0.0f;
-            gameButtonLayout.TranslationX = gameButtonViewVisible ? 0.0f : TranslationsX[MenuInterfaceElements.GameButton] * gameButtonLayout.Width;
-            gameButtonLayout.TranslationY = gameButtonViewVisible ? 0.0f : TranslationsY[MenuInterfaceElements.GameButton] * gameButtonLayout.Height;
+            gameButtonLayout.TranslationX = gameButtonViewVisible ? 0.0f : TranslationsX[MenuInterfaceElements.GameButton] * gameButton.Width;
+            gameButtonLayout.TranslationY = gameButtonViewVisible ? 0.0f : TranslationsY[MenuInterfaceElements.GameButton] * gameButton.Height;
 
 			// scores button
             var scoresButton = MenuViews[MenuInterfaceElements.ScoresButton];
 			var scoresButtonLayout = (View)scoresButton.Parent;
             var scoresButtonViewVisible = visibleInterfaceElements.Contains(MenuInterfaceElements.ScoresButton);
             scoresButtonLayout.Alpha = scoresButtonViewVisible ? 1.0f : 0.0f;
-            scoresButtonLayout.TranslationX = scoresButtonViewVisible ? 0.0f : TranslationsX[MenuInterfaceElements.ScoresButton] * scoresButtonLayout.Width;
-            scoresButtonLayout.TranslationY = scoresButtonViewVisible ? 0.0f : TranslationsY[MenuInterfaceElements.ScoresButton] * scoresButtonLayout.Height;
+            scoresButtonLayout.TranslationX = scoresButtonViewVisible ? 0.0f : TranslationsX[MenuInterfaceElements.ScoresButton] * scoresButton.Width;
+            scoresButtonLayout.TranslationY = scoresButtonViewVisible ? 0.0f : TranslationsY[MenuInterfaceElements.ScoresButton] * scoresButton.Height;
 
 			// help button
             var helpButton = MenuViews[MenuInterfaceElements.HelpButton];
 			var helpButtonLayout = (View)helpButton.Parent;
             var helpButtonViewVisible = visibleInterfaceElements.Contains(MenuInterfaceElements.HelpButton);
             helpButtonLayout.Alpha = helpButtonViewVisible ? 1.0f : 0.0f;
-            helpButtonLayout.TranslationX = helpButtonViewVisible ? 0.0f : TranslationsX[MenuInterfaceElements.HelpButton] * helpButtonLayout.Width;
-            helpButtonLayout.TranslationY = helpButtonViewVisible ? 0.0f : TranslationsY[MenuInterfaceElements.HelpButton] * helpButtonLayout.Height;
+            helpButtonLayout.TranslationX = helpButtonViewVisible ? 0.0f : TranslationsX[MenuInterfaceElements.HelpButton] * helpButton.Width;
+            helpButtonLayout.TranslationY = helpButtonViewVisible ? 0.0f : TranslationsY[MenuInterfaceElements.HelpButton] * helpButton.Height;
 
 			// settings button
             var settingsButton = MenuViews[MenuInterfaceElements.SettingsButton];
@@ -260,8 +258,8 @@ namespace Schnittkraftmeister.Android.Activities
 			var likeViewLayout = (View)likeView.Parent;
             var likeViewVisible = visibleInterfaceElements.Contains(MenuInterfaceElements.LikeButton);
             likeViewLayout.Alpha = likeViewVisible ? 1.0f : 0.0f;
-            likeViewLayout.TranslationX = likeViewVisible ? 0.0f : TranslationsX[MenuInterfaceElements.LikeButton] * likeViewLayout.Width;
-            likeViewLayout.TranslationY = likeViewVisible ? 0.0f : TranslationsY[MenuInterfaceElements.LikeButton] * likeViewLayout.Height;
+            likeViewLayout.TranslationX = likeViewVisible ? 0.0f : TranslationsX[MenuInterfaceElements.LikeButton] * likeView.Width;
+            likeViewLayout.TranslationY = likeViewVisible ? 0.0f : TranslationsY[MenuInterfaceElements.LikeButton] * likeView.Height;
 
 			// credits
 			var creditsView = MenuViews[MenuInterfaceElements.CreditsButton];

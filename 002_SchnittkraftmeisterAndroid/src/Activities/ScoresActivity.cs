@@ -224,8 +224,8 @@ namespace Schnittkraftmeister.Android.Activities
             parent = (View)target.Parent;
             visible = visibleInterfaceElements.Contains(interfaceElement);
             parent.Alpha = visible ? 1f : 0f;
-            parent.TranslationX = visible ? 0f : TranslationsX[interfaceElement] * parent.Width;
-            parent.TranslationY = visible ? 0f : TranslationsY[interfaceElement] * parent.Height;
+            parent.TranslationX = visible ? 0f : TranslationsX[interfaceElement] * target.Width;
+            parent.TranslationY = visible ? 0f : TranslationsY[interfaceElement] * target.Height;
 
             interfaceElement = ScoresInterfaceElements.PersonalBestLabel;
             target = Views[interfaceElement];
@@ -432,6 +432,8 @@ namespace Schnittkraftmeister.Android.Activities
         private void LoadAchievementsContent()
         {
             AchievementsLayout.RemoveAllViews();
+            // The rows removed above may never have been laid out; their thumbnails are dropped too.
+            LazyLoadBitmapQueue.Clear();
             LayoutInflater inflater = (LayoutInflater)ApplicationContext.GetSystemService(Context.LayoutInflaterService);
 
             if (Skm.Instance.ScoresViewModel.Achievements == null)

@@ -137,8 +137,8 @@ namespace Schnittkraftmeister.Android.Activities
             viewGroup.Alpha = visible ? 1.0f : 0.0f;
             // Hidden heading sits offset by its factor times its size, matching the start point of
             // the slide-in animation.
-            viewGroup.TranslationX = visible ? 0.0f : this.TranslationsX[interfaceElement] * viewGroup.Width;
-            viewGroup.TranslationY = visible ? 0.0f : this.TranslationsY[interfaceElement] * viewGroup.Height;
+            viewGroup.TranslationX = visible ? 0.0f : this.TranslationsX[interfaceElement] * this.Views[interfaceElement].Width;
+            viewGroup.TranslationY = visible ? 0.0f : this.TranslationsY[interfaceElement] * this.Views[interfaceElement].Height;
 
             interfaceElement = SettingsInterfaceElements.PlayerNameLabel;
             View view = this.Views[interfaceElement];

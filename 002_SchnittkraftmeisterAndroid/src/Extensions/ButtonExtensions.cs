@@ -27,7 +27,7 @@ namespace Schnittkraftmeister.Android.Extensions
 		private class ButtonBackgroundDrawable : LayerDrawable
 		{
 			protected ColorFilter PressedFilter = new LightingColorFilter(global::Android.Graphics.Color.LightGray, 1);
-			protected int DisabledAlpha = 255;
+			protected int DisabledAlpha = 128;
 
 			public ButtonBackgroundDrawable(Drawable d) : base(new Drawable[] { d }) { }
 

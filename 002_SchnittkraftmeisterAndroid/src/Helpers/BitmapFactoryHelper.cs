@@ -35,7 +35,8 @@ namespace Schnittkraftmeister.Android.Helpers
             options.InSampleSize = CalculateInSampleSize(options, reqWidth, reqHeight);
             options.InJustDecodeBounds = false;
             // The second decode reads the same stream again, so the stream has to allow a second
-            // read from the start.
+            // read from the start, where it is rewound to.
+            str.Seek(0, SeekOrigin.Begin);
             return BitmapFactory.DecodeStream(str, null, options);
         }
 
@@ -46,6 +47,7 @@ namespace Schnittkraftmeister.Android.Helpers
 
 			options.InSampleSize = CalculateInSampleSize(options, reqWidth, reqHeight);
 			options.InJustDecodeBounds = false;
+			str.Seek(0, SeekOrigin.Begin);
 			return await BitmapFactory.DecodeStreamAsync(str, null, options);
 		}
     }
