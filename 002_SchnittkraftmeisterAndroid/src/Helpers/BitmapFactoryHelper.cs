@@ -35,7 +35,7 @@ namespace Schnittkraftmeister.Android.Helpers
             options.InSampleSize = CalculateInSampleSize(options, reqWidth, reqHeight);
             options.InJustDecodeBounds = false;
             // The second decode reads the same stream again, so the stream has to allow a second
-            // read from the start, where it is rewound to.
+            // read from the start; it is rewound there first.
             str.Seek(0, SeekOrigin.Begin);
             return BitmapFactory.DecodeStream(str, null, options);
         }
