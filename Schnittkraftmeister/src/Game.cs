@@ -139,13 +139,12 @@ namespace Schnittkraftmeister
                 var isLevelCompleted = ExampleIndices.IndexOf(CurrentExampleIndex.Value) == ExampleIndices.Count - 1;
                 if (isLevelCompleted)
                 {
-                    var level2 = Data.Levels[CurrentLevelIndex.Value];
-                    var levelCompletedState = GetCompletedState(level2, LevelsBonusPoints[CurrentLevelIndex.Value]);
+                    var levelCompletedState = GetCompletedState(level, LevelsBonusPoints[CurrentLevelIndex.Value]);
                     Achievement achievement = null;
                     // The achievement is looked up only when someone is subscribed.
                     if (LevelCompleted != null)
                     {
-                        achievement = levelCompletedState == LevelCompletedStates.Completed ? level2.CompletedAchievement : level2.CompletedQuicklyAchievement;
+                        achievement = levelCompletedState == LevelCompletedStates.Completed ? level.CompletedAchievement : level.CompletedQuicklyAchievement;
                         LevelCompleted(this, new LevelCompletedEventArgs(achievement));
                     }
                     if (CurrentLevelIndex.Value == Data.Levels.Count - 1)
