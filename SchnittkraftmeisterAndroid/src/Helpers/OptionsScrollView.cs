@@ -25,7 +25,7 @@ namespace Schnittkraftmeister.Android.Helpers
 
 		public override bool OnTouchEvent(MotionEvent evt)
         {
-            bool flag = base.OnTouchEvent(evt);
+            bool handled = base.OnTouchEvent(evt);
 			if (evt.Action == MotionEventActions.Up && PageWidth > 0)
             {
 				// Biases the position a quarter page in the last scroll direction, so a short
@@ -35,7 +35,7 @@ namespace Schnittkraftmeister.Android.Helpers
 				SmoothScrollTo(currentPageNumber * PageWidth, 0);
             }
 
-            return flag;
+            return handled;
         }
 
 		protected override void OnScrollChanged(int l, int t, int oldl, int oldt)
