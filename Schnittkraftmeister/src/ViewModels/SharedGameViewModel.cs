@@ -46,7 +46,7 @@ namespace Schnittkraftmeister.ViewModels
         }
 
         private Uri[] _optionImageUris;
-        public const string OptionImagesPropertyName = "OptionImageUris";
+        public const string OptionImageUrisPropertyName = "OptionImageUris";
         public Uri[] OptionImageUris
         {
             get { return _optionImageUris; }
@@ -55,7 +55,7 @@ namespace Schnittkraftmeister.ViewModels
                 if (_optionImageUris != value)
                 {
                     _optionImageUris = value;
-                    NotifyPropertyChanged(OptionImagesPropertyName);
+                    NotifyPropertyChanged(OptionImageUrisPropertyName);
                 }
             }
         }
@@ -76,7 +76,7 @@ namespace Schnittkraftmeister.ViewModels
         }
 
         private Uri[] _correctionImageUris;
-        public const string CorrectionImagesPropertyName = "CorrectionImageUris";
+        public const string CorrectionImageUrisPropertyName = "CorrectionImageUris";
         public Uri[] CorrectionImageUris
         {
             get { return _correctionImageUris; }
@@ -85,7 +85,7 @@ namespace Schnittkraftmeister.ViewModels
                 if (_correctionImageUris != value)
                 {
                     _correctionImageUris = value;
-                    NotifyPropertyChanged(CorrectionImagesPropertyName);
+                    NotifyPropertyChanged(CorrectionImageUrisPropertyName);
                 }
             }
         }
