@@ -521,7 +521,7 @@ namespace Schnittkraftmeister.Android.Activities
 		/// </summary>
 		public void LikeSchnittkraftmeister()
 		{
-			var intent = new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("https://www.facebook.com/schnittkraftmeister"));
+			var intent = new Intent(Intent.ActionView, global::Android.Net.Uri.Parse(AbstractSkm.FacebookPageUrl));
 			StartActivity(intent);
 		}
 
@@ -556,7 +556,7 @@ namespace Schnittkraftmeister.Android.Activities
         /// </summary>
         public void OpenUniversityWebsite()
         {
-            StartActivity(new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("http://www.university.example")));
+            StartActivity(new Intent(Intent.ActionView, global::Android.Net.Uri.Parse(AbstractSkm.UniversityWebsiteUrl)));
         }
 
 		#endregion
